@@ -172,7 +172,7 @@ public class ControlHandler : MonoBehaviour {
 		ratioYPositionUpArrow = Screen.height * standardUpArrowYPos / 768;
 		ratioXPositionUpArrow = Screen.width * standardUpArrowXPos/1024;
 		
-		ratioYPosThrottle = Screen.height  * standardyPosThrottle / 1024;
+		ratioYPosThrottle = Screen.height  * standardyPosThrottle / 768;
 		
 		
 		ratioXsize = Screen.width * standardWidthSizeBrakeAndThrottle / 1024;
