@@ -81,7 +81,8 @@ public static class Play {
 			break;
 		case "touch":
 			for (int i = 0; i < n; i++) {
-				Input.touches = new[] { new Touch { position = new Vector2(centre(w[1]).x, centre(w[1]).y) } };
+				Vector3 c = centre(w[1]);
+				Input.touches = new[] { new Touch { position = new Vector2(c.x, c.y) } };
 				frame();
 			}
 			Input.touches = new Touch[0];
@@ -127,8 +128,9 @@ public static class Play {
 		GameObject go = make(name, parent);
 		go.AddComponent<GUITexture>().pixelInset = new Rect(20 + slot % 16 * 60, 300 + slot / 16 * 60, 50, 50);
 		slot++;
-		if (typeof(MenuButton).GetField(flag ?? name) != null)
-			typeof(MenuButton).GetField(flag ?? name).SetValue(go.AddComponent<MenuButton>(), true);
+		System.Reflection.FieldInfo f = typeof(MenuButton).GetField(flag ?? name);
+		if (f != null)
+			f.SetValue(go.AddComponent<MenuButton>(), true);
 		return go;
 	}
 
