@@ -16,13 +16,13 @@ public class ControlHandler : MonoBehaviour {
 	private float ratioXsize;
 	private float ratioYsize;
 	private float ratioYposBrake;
-	private float rationXposThrottle;
-	private float rationXposBrake;
+	private float ratioXposThrottle;
+	private float ratioXposBrake;
 
 	private float ratioSizeArrows;
-	private float rationYPosArrows;
-	private float rationXPosLeftArrow;
-	private float rationXPosRightArrow;
+	private float ratioYPosArrows;
+	private float ratioXPosLeftArrow;
+	private float ratioXPosRightArrow;
 	
 	private float ratioYPositionUpArrow;
 	private float ratioXPositionUpArrow;
@@ -165,7 +165,7 @@ public class ControlHandler : MonoBehaviour {
 		// The layout is authored for 1024×768 and scaled to the screen. On a 2048-wide screen the
 		// arrows become 240 px and the left arrow sits at x 30.
 		ratioSizeArrows = Screen.width * standardSizeArrows / 1024;
-		rationYPosArrows = Screen.height * standardyPosArrows  / 768;
+		ratioYPosArrows = Screen.height * standardyPosArrows  / 768;
 		
 		ratioYposBrake = Screen.height * standardyPosBrake / 768;
 	
@@ -180,16 +180,16 @@ public class ControlHandler : MonoBehaviour {
 		
 		// Throttle and brake share one x position and width, so they are stacked and differ only
 		// in y.
-		rationXposThrottle = Screen.width * standardxPosThrottle / 1024;
-		rationXposBrake = Screen.width * standardxPosBrake / 1024;
+		ratioXposThrottle = Screen.width * standardxPosThrottle / 1024;
+		ratioXposBrake = Screen.width * standardxPosBrake / 1024;
 		
-		rationXPosLeftArrow = Screen.width * standardxPosLeftArrows / 1024;
-		rationXPosRightArrow = Screen.width * standardxPosRightArrows / 1024;
+		ratioXPosLeftArrow = Screen.width * standardxPosLeftArrows / 1024;
+		ratioXPosRightArrow = Screen.width * standardxPosRightArrows / 1024;
 
-		throttle.GetComponent<GUITexture>().pixelInset = new Rect(rationXposThrottle, ratioYPosThrottle, ratioXsize, ratioYsize);
-		brake.GetComponent<GUITexture>().pixelInset = new Rect(rationXposBrake, ratioYposBrake, ratioXsize, ratioYsize);
+		throttle.GetComponent<GUITexture>().pixelInset = new Rect(ratioXposThrottle, ratioYPosThrottle, ratioXsize, ratioYsize);
+		brake.GetComponent<GUITexture>().pixelInset = new Rect(ratioXposBrake, ratioYposBrake, ratioXsize, ratioYsize);
 		jump.GetComponent<GUITexture>().pixelInset = new Rect(ratioXPositionUpArrow, ratioYPositionUpArrow, ratioSizeArrows, ratioSizeArrows);
-		left.GetComponent<GUITexture>().pixelInset = new Rect(rationXPosLeftArrow, rationYPosArrows, ratioSizeArrows, ratioSizeArrows);
-		right.GetComponent<GUITexture>().pixelInset = new Rect(rationXPosRightArrow, rationYPosArrows, ratioSizeArrows, ratioSizeArrows);
+		left.GetComponent<GUITexture>().pixelInset = new Rect(ratioXPosLeftArrow, ratioYPosArrows, ratioSizeArrows, ratioSizeArrows);
+		right.GetComponent<GUITexture>().pixelInset = new Rect(ratioXPosRightArrow, ratioYPosArrows, ratioSizeArrows, ratioSizeArrows);
 	}
 }
