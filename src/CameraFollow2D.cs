@@ -28,7 +28,7 @@ public class CameraFollow2D : MonoBehaviour {
 	private void Start (){
 		if(!created) {
 			created = true;
-			DontDestroyOnLoad(transform.gameObject);
+			DontDestroyOnLoad(gameObject);
 			self = this;
 			cam = this.transform;
 		} else {
@@ -57,7 +57,7 @@ public class CameraFollow2D : MonoBehaviour {
 				cam.position = new Vector3(followX, followY, Menu_LevelSelect.self.getBikeLayer (0, true));
 			}
 			// The camera still turns toward the bike while its position is locked.
-			cam.transform.LookAt(target);
+			cam.LookAt(target);
 		}
 	}
 	
@@ -69,9 +69,9 @@ public class CameraFollow2D : MonoBehaviour {
 	public static void setCamPos() {
 		if(self != null) {
 			if(Persistent.inBikini) {
-				self.gameObject.transform.position = new Vector3(startPos.x, startPos.y, -5.66f);
+				self.transform.position = new Vector3(startPos.x, startPos.y, -5.66f);
 			} else {
-				self.gameObject.transform.position = new Vector3(startPos.x, startPos.y, startPos.z);
+				self.transform.position = new Vector3(startPos.x, startPos.y, startPos.z);
 			}
 			targX = startPos.x;
 			targY = startPos.y;
@@ -79,7 +79,7 @@ public class CameraFollow2D : MonoBehaviour {
 			followX = targX;
 			followY = targY;
 			followZ = targZ;
-			self.gameObject.transform.eulerAngles = new Vector3(8,0,0);
+			self.transform.eulerAngles = new Vector3(8,0,0);
 		}
 	}
 }

@@ -186,10 +186,10 @@ public class ControlHandler : MonoBehaviour {
 		ratioXPosLeftArrow = Screen.width * standardxPosLeftArrows / 1024;
 		ratioXPosRightArrow = Screen.width * standardxPosRightArrows / 1024;
 
-		throttle.GetComponent<GUITexture>().pixelInset = new Rect(ratioXposThrottle, ratioYPosThrottle, ratioXsize, ratioYsize);
-		brake.GetComponent<GUITexture>().pixelInset = new Rect(ratioXposBrake, ratioYposBrake, ratioXsize, ratioYsize);
-		jump.GetComponent<GUITexture>().pixelInset = new Rect(ratioXPositionUpArrow, ratioYPositionUpArrow, ratioSizeArrows, ratioSizeArrows);
-		left.GetComponent<GUITexture>().pixelInset = new Rect(ratioXPosLeftArrow, ratioYPosArrows, ratioSizeArrows, ratioSizeArrows);
-		right.GetComponent<GUITexture>().pixelInset = new Rect(ratioXPosRightArrow, ratioYPosArrows, ratioSizeArrows, ratioSizeArrows);
+		throttle.pixelInset = new Rect(ratioXposThrottle, ratioYPosThrottle, ratioXsize, ratioYsize);
+		brake.pixelInset = new Rect(ratioXposBrake, ratioYposBrake, ratioXsize, ratioYsize);
+		jump.pixelInset = new Rect(ratioXPositionUpArrow, ratioYPositionUpArrow, ratioSizeArrows, ratioSizeArrows);
+		left.pixelInset = new Rect(ratioXPosLeftArrow, ratioYPosArrows, ratioSizeArrows, ratioSizeArrows);
+		right.pixelInset = new Rect(ratioXPosRightArrow, ratioYPosArrows, ratioSizeArrows, ratioSizeArrows);
 	}
 }
