@@ -16,7 +16,7 @@ public class CameraFollow2D : MonoBehaviour {
 	private void Awake () {
 		// This runs on every instance, including a copy that Start then destroys, so startPos
 		// always takes the newest scene's camera position.
-		startPos = new Vector3(transform.position.x, transform.position.y, transform.position.z);
+		startPos = transform.position;
 		targX = startPos.x;
 		targY = startPos.y;
 		targZ = startPos.z;
@@ -71,7 +71,7 @@ public class CameraFollow2D : MonoBehaviour {
 			if(Persistent.inBikini) {
 				self.transform.position = new Vector3(startPos.x, startPos.y, -5.66f);
 			} else {
-				self.transform.position = new Vector3(startPos.x, startPos.y, startPos.z);
+				self.transform.position = startPos;
 			}
 			targX = startPos.x;
 			targY = startPos.y;
